@@ -1,0 +1,7 @@
+namespace Demos.WebForms.Account
+{
+    public partial class ChangePassword
+    {
+        protected global::System.Web.UI.WebControls.ChangePassword ChangeUserPassword;
+    }
+}

@@ -1,0 +1,9 @@
+namespace Demos.WebForms.Account
+{
+    public partial class Register
+    {
+        protected global::System.Web.UI.WebControls.CreateUserWizard RegisterUser;
+
+        protected global::System.Web.UI.WebControls.CreateUserWizardStep RegisterUserWizardStep;
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using System.Collections.Generic;
+using System.Web;
+using WURFL;
+namespace Demos.WebForms
+{
+    public partial class _Default : System.Web.UI.Page
+    {
+        public void Simulate_Click (object sender, EventArgs e)
+        {
+            Session.Add ("_MobileSimulator_IsMobileRequest", true);
+        }
+
+        protected void Page_PreRender (object sender, EventArgs e)
+        {
+            IDevice device = HttpContext.Current.GetDevice();
+            IDictionary<string, string> capabilities = device.GetCapabilities();
+
+            UserAgentLabel.Text = HttpUtility.HtmlEncode(device.UserAgent);
+
+            foreach (KeyValuePair<string, string> keyValue in capabilities)
+                CapabilitiesLabel.Text += "<div>" + HttpUtility.HtmlEncode(keyValue.Key) + " = " + HttpUtility.HtmlEncode(keyValue.Value) + "</div>";
+        }
+    }
+}

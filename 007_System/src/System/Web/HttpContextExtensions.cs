@@ -1,0 +1,36 @@
+using System.Web.Hosting;
+using Torrato.Wurfl;
+
+namespace System.Web
+{
+    public static class HttpContextExtensions
+    {
+        public static WURFL.IDevice GetDevice(this HttpContext view)
+        {
+            var manager = WurflDeviceManager.GetManager();
+
+            return (manager.GetDeviceForRequest(view.Request));
+        }
+        /// <summary>
+        /// Ignores the wrapped context and reads the request from HttpContext.Current, so it only
+        /// works on a thread that has a current request.
+        /// </summary>
+        public static WURFL.IDevice GetDevice(this HttpContextBase view)
+        {
+            var manager = WurflDeviceManager.GetManager();
+
+            return (manager.GetDeviceForRequest(System.Web.HttpContext.Current.Request));
+        }
+
+        public static WURFL.IWURFLManager GetDeviceManager(this HttpContext view)
+        {
+            return (WurflDeviceManager.GetManager());
+        }
+        public static WURFL.IWURFLManager GetDeviceManager(this HttpContextBase view)
+        {
+            return (WurflDeviceManager.GetManager());
+        }
+
+    }
+    
+}

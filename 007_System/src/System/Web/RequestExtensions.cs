@@ -1,0 +1,36 @@
+using Torrato.Wurfl;
+
+namespace System.Web
+{
+    public static class RequestExtensions
+    {
+        public static bool IsMobileDeviceRequest(this HttpRequest request)
+        {
+            return IsMobileDeviceRequest(new HttpRequestWrapper(request));
+        }
+
+        public static bool IsMobileDeviceRequest(this HttpRequestBase request)
+        {
+            // A configured simulator replaces device lookup entirely for every request.
+            if (WurflDeviceManager.Simulator != null)
+            {
+                return WurflDeviceManager.Simulator.IsMobileDeviceRequest();
+            }
+
+            // The passed request is not used; the device is looked up from HttpContext.Current
+            // instead.
+            var device = WurflDeviceManager.GetManager().GetDeviceForRequest(HttpContext.Current.Request);
+
+            // A tablet counts as mobile even without a mobile browser, and any non-empty
+            // mobile_browser value counts as mobile.
+            var result =
+                device.GetCapability("is_tablet") == "true" ||
+                !string.IsNullOrEmpty(device.GetCapability("mobile_browser"));
+
+            return result;
+        }
+        
+    }
+
+
+}

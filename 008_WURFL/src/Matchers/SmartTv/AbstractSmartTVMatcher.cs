@@ -1,0 +1,28 @@
+using WURFL.Matchers.Core;
+using WURFL.Matchers.StringMatcher;
+
+namespace WURFL.Matchers.SmartTv
+{
+    /// <summary>
+    /// Base for smart-TV matchers, whose conclusive match compares the whole UA.
+    /// </summary>
+    internal abstract class AbstractSmartTVMatcher: AbstractMatcher 
+    {
+        protected override string LookForMatchingUserAgent(string userAgent)
+        {
+            // Despite the name, this is the full length, so the whole UA must match as a prefix.
+            var firstSlash = userAgent.Length;
+            return StringMatchers.LongestCommonPrefix(UserAgents, userAgent, firstSlash);
+        }
+
+        public override string Name
+        {
+            get { return "SmartTVMatcher"; }
+        }
+
+        public override string BucketMatcherName
+        {
+            get { return "SmartTV"; }
+        }
+    }
+}
