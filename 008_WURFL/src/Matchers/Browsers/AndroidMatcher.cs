@@ -1,6 +1,7 @@
 namespace WURFL.Matchers.Browsers
 {
     using System;
+    using System.Collections.Generic;
     using System.Globalization;
     using Commons;
     using Core;

@@ -1,5 +1,6 @@
 namespace WURFL.Matchers.Browsers
 {
+    using System.Collections.Generic;
     using System.Text.RegularExpressions;
     using Core;
     using Request;

@@ -1,0 +1,7 @@
+namespace WURFL.Config
+{
+    public interface IWURFLConfigurer
+    {
+        Configuration Build();
+    }
+}

@@ -1,0 +1,9 @@
+using System.Web;
+
+namespace WURFL
+{
+    public interface IWURFLManager
+    {
+        IDevice GetDeviceForRequest(HttpRequest request);
+    }
+}

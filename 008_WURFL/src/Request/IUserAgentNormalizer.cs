@@ -1,0 +1,7 @@
+namespace WURFL.Request
+{
+    public interface IUserAgentNormalizer
+    {
+        string Normalize(string userAgent);
+    }
+}

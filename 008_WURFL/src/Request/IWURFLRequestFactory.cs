@@ -1,0 +1,8 @@
+namespace WURFL.Request
+{
+    internal interface IWURFLRequestFactory
+    {
+        WURFLRequest CreateRequest(string userAgent, MatchMode matchMode);
+        UserAgentPriority GetUserAgentPriority();
+    }
+}

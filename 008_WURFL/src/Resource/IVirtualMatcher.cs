@@ -1,0 +1,7 @@
+namespace WURFL.Resource
+{
+    internal interface IVirtualMatcher
+    {
+        string Compute(IDevice device);
+    }
+}
