@@ -26,6 +26,11 @@ namespace Tests
             return _headers.TryGetValue(GetKnownRequestHeaderName(index), out value) ? value : null;
         }
 
+        public override string MapPath(string virtualPath)
+        {
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, virtualPath.TrimStart('/'));
+        }
+
         public override string[][] GetUnknownRequestHeaders()
         {
             return _headers.Where(h => GetKnownRequestHeaderIndex(h.Key) < 0)
@@ -35,6 +40,14 @@ namespace Tests
 
     internal static class Web
     {
+        static Web()
+        {
+            // What an ASP.NET host records for its application: "~/" paths map under the test's
+            // output folder.
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
+        }
+
         public static HttpContext Context(string userAgent, params string[] headerPairs)
         {
             var headers = new Dictionary<string, string>();
