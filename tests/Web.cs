@@ -46,6 +46,8 @@ namespace Tests
             // output folder.
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
             AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
+            // Mono's mark of a hosted application, which reads its Web.config from there.
+            AppDomain.CurrentDomain.SetData(".:!MonoAspNetHostedApp!:.", "yes");
         }
 
         public static HttpContext Context(string userAgent, params string[] headerPairs)

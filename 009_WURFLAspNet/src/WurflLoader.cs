@@ -1,6 +1,7 @@
 using System;
 using WURFL.AspNet.Cache;
 using WURFL.Config;
+using WURFL.Aspnet.Extensions.Config;
 
 namespace WURFL.AspNet
 {

@@ -15,13 +15,13 @@ namespace WURFL.Aspnet.Extensions.Config {
         /// Builds an instance of WURFL.Config.Configuration
         /// </summary>
         /// <returns>ASP.NET xml configuration</returns>
-        public Configuration Build() {
+        public WURFL.Config.Configuration Build() {
             // GetSection returns null when the web.config has no "wurfl" section, so the next line
             // would throw a NullReferenceException rather than fall back to defaults.
             WURFLConfigurationSection config = (WURFLConfigurationSection)ConfigurationManager.GetSection(WurflConfigurationSectionName);
             // Argument order must match the Configuration constructor; Groups and Capabilities
             // come before the cache settings.
-            return new Configuration(config.MainFile, config.Patches, config.Mode, config.UserAgentPriority, config.Groups, config.Capabilities, config.UseCache, config.CacheSizeUA, config.CacheSizeDevice);
+            return new WURFL.Config.Configuration(config.MainFile, config.Patches, config.Mode, config.UserAgentPriority, config.Groups, config.Capabilities, config.UseCache, config.CacheSizeUA, config.CacheSizeDevice);
             }
         }
     }
