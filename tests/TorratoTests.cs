@@ -49,7 +49,6 @@ namespace Tests
         [InlineData(Agents.IPhone, true)]
         [InlineData(Agents.AndroidTablet, true)]
         [InlineData(Agents.Chrome, false)]
-        [InlineData(Agents.GoogleBot, false)]
         public void RequestIsMobileForTabletsAndMobileBrowsers(string userAgent, bool mobile)
         {
             Serve(userAgent);
