@@ -19,6 +19,8 @@ namespace Tests
         [InlineData(Agents.Chrome, "false", "false", "Desktop", "Windows", "10.0", "Chrome", "50.0.2661.102", "Google Chrome (Chrome 50)")]
         [InlineData(Agents.Safari, "false", "false", "Desktop", "Mac OS X", "10.11.4", "Safari", "9.1", "Apple Safari")]
         [InlineData(Agents.GoogleBot, "false", "false", "Robot", null, "", null, "", "Google Bot")]
+        [InlineData("BlackBerry9700/5.0.0.351 Profile/MIDP-2.1 Configuration/CLDC-1.1 VendorID/123 Opera Mini/4.2.14912/870", "false", "true", "Feature Phone", "BlackBerry", "5.0", "Opera Mini", "4.2", "")]
+        [InlineData("SAMSUNG-SGH-E250/1.0 Profile/MIDP-2.0 Configuration/CLDC-1.1 UP.Browser/6.2.3.3.c.1.101 (GUI) MMP/2.0", "false", "false", "Other Non-Mobile", null, "", "Openwave Browser", "6.2", "")]
         [InlineData(Agents.SmartTv, "false", "false", "Smart-TV", "Linux", "", "Safari", "5.0", "LG NetCast TV")]
         public void DeviceAnswersItsVirtualCapabilities(string userAgent, string smartphone, string mobile, string formFactor,
             string os, string osVersion, string browser, string browserVersion, string completeName)

@@ -52,9 +52,6 @@ namespace WURFL
             smartTv.Add(new GoogleTvMatcher());
             smartTv.Add(new GenericSmartTvMatcher());
 
-            var android = new AndroidMatcherChain();
-            android.Add(new AndroidMatcher(null));
-
             var chain = new MatcherChain();
             chain.Add(new BotMatcher());
             chain.Add(smartTv);
@@ -67,7 +64,7 @@ namespace WURFL
             chain.Add(new GrundigMatcher());
             chain.Add(new SpvMatcher());
             chain.Add(new AppleMatcher(new AppleNormalizer()));
-            chain.Add(android);
+            chain.Add(new AndroidMatcher(null));
             chain.Add(new FirefoxOsMatcher());
             chain.Add(new ChromeMatcher(null));
             chain.Add(new FirefoxMatcher(null));

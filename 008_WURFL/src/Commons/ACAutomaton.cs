@@ -75,9 +75,12 @@ namespace WURFL.Commons {
                     }
                 } else {
                     // if we have children, then follow the transition, and keep adding
-                    // inserting the remainder of the current string, if it is non-empty.
+                    // inserting the remainder of the current string, if it is non-empty;
+                    // else the word ends at the existing child, which is marked.
                     if (s.Length > 1) {
                         child.Insert(s.Substring(1));
+                    } else {
+                        child.marker = true;
                     }
                 }
             }

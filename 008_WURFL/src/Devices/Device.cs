@@ -71,6 +71,10 @@ namespace WURFL.Devices
 
         public IDevice GetFallbackDevice()
         {
+            if (_modelDevice.FallBack == null)
+            {
+                return new MissingDevice();
+            }
             return new Device(_modelDevice.FallBack, _request);
         }
 

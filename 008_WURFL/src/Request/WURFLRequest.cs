@@ -118,9 +118,9 @@ namespace WURFL.Request
 		{
 			get
 			{
-				// Only OverrideMobileUserAgent selects the device user agent. Every other priority
-				// selects the browser user agent.
-				if (_userAgentPriority != UserAgentPriority.OverrideMobileUserAgent)
+				// Only OverrideMobileUserAgent selects the browser user agent. Every other priority
+				// selects the device user agent.
+				if (_userAgentPriority == UserAgentPriority.OverrideMobileUserAgent)
 				{
 					return BrowserUserAgent;
 				}

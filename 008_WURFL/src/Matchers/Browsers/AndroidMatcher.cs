@@ -71,8 +71,8 @@ namespace WURFL.Matchers.Browsers
 
         public override bool CanHandle(WURFLRequest request)
         {
-            // Accepts every request.
-            return true;
+            // Accepts only agents that name Android.
+            return request.CleanedUserAgent.Contains("Android");
         }
 
         protected override string LookForMatchingUserAgent(string userAgent)

@@ -76,9 +76,9 @@ namespace WURFL.Matchers.Browsers
         protected override string ApplyRecoveryMatch(WURFLRequest request)
         {
             String userAgent = request.NormalizedUserAgent;
-            // The version becomes the id suffix. For example, "1.0" gives firefox_os_ver1 and
-            // "2.2" gives firefox_os_ver2_2.
-            string xosVersion = GetFirefoxOsVersion(userAgent).Replace('.', '_').Replace("_0", "");
+            // The version becomes the id suffix. For example, "1.0" gives firefox_os_ver1, "2.0"
+            // gives firefox_os_ver2_0 and "2.2" gives firefox_os_ver2_2.
+            string xosVersion = GetFirefoxOsVersion(userAgent).Replace('.', '_').Replace("1_0", "1");
             string deviceId = string.Format("firefox_os_ver{0}", xosVersion);
             if (userAgent.Contains("Tablet"))
             {

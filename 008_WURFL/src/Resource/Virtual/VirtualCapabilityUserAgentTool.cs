@@ -437,12 +437,10 @@ namespace WURFL.Resource.Virtual
                     return;
                 }
 
-                // Operates on the Os object, so the matched version is stored as the OS version
-                // and then copied to the browser.
-                if (device.Os.SetRegex(device.BrowserUserAgent, OperaMini2))
+                // The Opera Mini version goes to the browser; the OS keeps the BlackBerry version.
+                if (device.Browser.SetRegex(device.BrowserUserAgent, OperaMini2))
                 {
                     device.Browser.Name = "Opera Mini";
-                    device.Browser.Version = device.Os.Version;
                     return;
                 }
 
@@ -511,7 +509,7 @@ namespace WURFL.Resource.Virtual
                 return;
             }
 
-            if (device.DeviceUserAgent.Contains("Dolfin"))
+            if (device.DeviceUserAgent.Contains("UP."))
             {
                 if (device.Browser.SetRegex(device.BrowserUserAgent, OpenWaveBrowser, "Openwave Browser", 1))
                     return;
