@@ -51,10 +51,8 @@ namespace Tests
             cache.Manager = null;
             var rebuilt = WurflLoader.GetManager();
             Assert.NotSame(built, rebuilt);
-            // Built from the section: the second patch undid the first one's desktop screen.
-            var device = rebuilt.GetDeviceForRequest(HttpContext.Current.Request);
-            Assert.Equal("800", device.GetCapability("resolution_width"));
-            Assert.False(device.GetCapabilities().ContainsKey("controlcap_is_mobile"));
+            // Built from the given files, not from the section, whose second patch undoes the first.
+            Assert.Equal("1920", rebuilt.GetDeviceForRequest(HttpContext.Current.Request).GetCapability("resolution_width"));
         }
 
         [Fact]

@@ -1,7 +1,6 @@
 using System;
 using WURFL.AspNet.Cache;
 using WURFL.Config;
-using WURFL.Aspnet.Extensions.Config;
 
 namespace WURFL.AspNet
 {
@@ -47,14 +46,14 @@ namespace WURFL.AspNet
         /// <returns></returns>
         public static IWURFLManager GetManager()
         {
-            // If the cache no longer holds the manager, a new one is built from application
-            // configuration for this call.
+            // If the cache no longer holds the manager, a new one is built from the files given
+            // to Initialize for this call.
             return _cacheService.GetManager() ?? CreateWurflManager();
         }
 
         private static IWURFLManager CreateWurflManager()
         {
-            var configurer = new ApplicationConfigurer();
+            var configurer = new InMemoryConfigurer().MainFile(Path(_wurflDataFile)).PatchFile(Path(_wurflPatchFile));
 
             IWURFLManager wurflManager = WURFLManagerBuilder.Build(configurer);
 

@@ -13,7 +13,7 @@ namespace WebApp
     {
         void Application_Start(object sender, EventArgs e)
         {
-            // The manager that GetCaps() reads, built from the <wurfl> section of Web.config.
+            // The manager that GetCaps() reads, built from these two files.
             WurflLoader.Initialize("~/App_Data/wurfl-latest.zip", "~/App_Data/web_browsers_patch.xml");
             // The manager that the MVC helpers ask.
             WurflDeviceManager.Creator = new HttpContextWurflCreator();
