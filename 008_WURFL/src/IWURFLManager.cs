@@ -5,5 +5,6 @@ namespace WURFL
     public interface IWURFLManager
     {
         IDevice GetDeviceForRequest(HttpRequest request);
+        IDevice GetDeviceForRequest(HttpRequestBase request);
     }
 }

@@ -30,6 +30,11 @@ namespace WURFL
 
         public IDevice GetDeviceForRequest(HttpRequest request)
         {
+            return GetDeviceForRequest(new HttpRequestWrapper(request));
+        }
+
+        public IDevice GetDeviceForRequest(HttpRequestBase request)
+        {
             var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             foreach (string name in request.Headers.AllKeys)
             {

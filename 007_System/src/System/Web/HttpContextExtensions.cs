@@ -11,15 +11,11 @@ namespace System.Web
 
             return (manager.GetDeviceForRequest(view.Request));
         }
-        /// <summary>
-        /// Ignores the wrapped context and reads the request from HttpContext.Current, so it only
-        /// works on a thread that has a current request.
-        /// </summary>
         public static WURFL.IDevice GetDevice(this HttpContextBase view)
         {
             var manager = WurflDeviceManager.GetManager();
 
-            return (manager.GetDeviceForRequest(System.Web.HttpContext.Current.Request));
+            return (manager.GetDeviceForRequest(view.Request));
         }
 
         public static WURFL.IWURFLManager GetDeviceManager(this HttpContext view)

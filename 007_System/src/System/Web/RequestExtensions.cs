@@ -17,9 +17,7 @@ namespace System.Web
                 return WurflDeviceManager.Simulator.IsMobileDeviceRequest();
             }
 
-            // The passed request is not used; the device is looked up from HttpContext.Current
-            // instead.
-            var device = WurflDeviceManager.GetManager().GetDeviceForRequest(HttpContext.Current.Request);
+            var device = WurflDeviceManager.GetManager().GetDeviceForRequest(request);
 
             // A tablet counts as mobile even without a mobile browser, and any non-empty
             // mobile_browser value counts as mobile.
