@@ -18,6 +18,8 @@ namespace Demos.WebForms
 
             UserAgentLabel.Text = HttpUtility.HtmlEncode(device.UserAgent);
 
+            // A postback brings the last list back from view state; it is written anew.
+            CapabilitiesLabel.Text = string.Empty;
             foreach (KeyValuePair<string, string> keyValue in capabilities)
                 CapabilitiesLabel.Text += "<div>" + HttpUtility.HtmlEncode(keyValue.Key) + " = " + HttpUtility.HtmlEncode(keyValue.Value) + "</div>";
         }
