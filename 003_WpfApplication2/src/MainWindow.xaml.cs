@@ -56,26 +56,32 @@ namespace WpfApplication2
             // The path is only checked for being empty, so a missing or unreadable file throws
             // here.
             var file = new StreamReader(textBox1.Text);
-            while ((line = file.ReadLine()) != null)
+            try
             {
-                lineNum++;
+                while ((line = file.ReadLine()) != null)
+                {
+                    lineNum++;
 
 
-                string[] tabs = line.Split('\t');
-                // Each line must have at least six tab-separated fields; the sixth (index 5) is
-                // taken as the browser identification text, and a shorter line throws
-                // IndexOutOfRangeException.
-                string browser = tabs[5];
+                    string[] tabs = line.Split('\t');
+                    // Each line must have at least six tab-separated fields; the sixth (index 5) is
+                    // taken as the browser identification text, and a shorter line throws
+                    // IndexOutOfRangeException.
+                    string browser = tabs[5];
 
-                var clientInfo = uaParser.Parse(browser);
+                    var clientInfo = uaParser.Parse(browser);
 
-                int count;
-                // Counts requests per OS family: the first sighting stores 1, later ones add one
-                // to the stored count.
-                dict[clientInfo.OS.Family] = dict.TryGetValue(clientInfo.OS.Family, out count) ? count + 1 : 1;
+                    int count;
+                    // Counts requests per OS family: the first sighting stores 1, later ones add one
+                    // to the stored count.
+                    dict[clientInfo.OS.Family] = dict.TryGetValue(clientInfo.OS.Family, out count) ? count + 1 : 1;
+                }
             }
-
-            file.Close();
+            finally
+            {
+                // Closed even when a line cannot be parsed.
+                file.Close();
+            }
 
             tb1.Text = lineNum + " Lines were loaded\n";
             foreach (KeyValuePair<string, int> item in dict)
