@@ -34,7 +34,7 @@ namespace Wurfl.Introspector.Action
             string requestUserAgent = context.Request.UserAgent;
             string paramUserAgent = context.Request.Params["ua"];
             // A non-empty "ua" parameter takes precedence over the request's own User-Agent in the
-            // output.
+            // lookup and the output.
             if (!string.IsNullOrEmpty(paramUserAgent))
             {
                 requestUserAgent = paramUserAgent;
@@ -48,6 +48,8 @@ namespace Wurfl.Introspector.Action
 
             // gett HTTP headers
             IDictionary<string, string> headers = CopyHeadersToDictionary(context);
+            // The lookup reads the user agent from these headers, so the one to inspect goes there.
+            headers["User-Agent"] = requestUserAgent ?? string.Empty;
 
             // Gets capabilities to be output in the JSON
             string capsAsJson = string.Empty;
@@ -90,7 +92,7 @@ namespace Wurfl.Introspector.Action
             }
 
             var manager = WURFLManagerBuilder.Instance;
-            var wurflRequest = WURFLRequestFactory.CreateRequest(context.Request, manager.GetUserAgentPriority(), manager.GetMatchMode());
+            var wurflRequest = WURFLRequestFactory.CreateRequest(headers, manager.GetUserAgentPriority(), manager.GetMatchMode());
             // The mode chosen from the parameters overrides the one passed when building the
             // request.
             var device = manager.GetDeviceForRequest(wurflRequest, matchMode);
