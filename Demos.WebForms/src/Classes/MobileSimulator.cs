@@ -11,7 +11,7 @@ namespace Demos.WebForms.Classes
         {
             object value = HttpContext.Current.Session[Key];
 
-            return !(value == null) && (bool) value;
+            return value != null && (bool) value;
         }
     }
 }

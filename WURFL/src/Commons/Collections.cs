@@ -10,7 +10,6 @@ namespace WURFL.Commons
 		/// <returns>the first found element that meets the input filtering criterion </returns>
 		public static T Find<T>(ICollection<T> collection, Predicate<T> match)
 		{
-			new List<T>(collection).Find(match);
 			T singleItem = default(T);
 
 			foreach (var individualItem in collection)

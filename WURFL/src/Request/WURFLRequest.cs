@@ -30,7 +30,7 @@ namespace WURFL.Request
 		/// device user agent.
 		/// </summary>
 		public WURFLRequest(string userAgent, IUserAgentNormalizer userAgentCleaner, MatchMode matchMode)
-			: this(userAgent, (string)null, new Dictionary<string, string>(), userAgentCleaner, UserAgentPriority.OverrideSideloadedBrowserUserAgent, matchMode)
+			: this(userAgent, null, new Dictionary<string, string>(), userAgentCleaner, UserAgentPriority.OverrideSideloadedBrowserUserAgent, matchMode)
 		{
 		}
 
@@ -39,7 +39,7 @@ namespace WURFL.Request
 		/// header and is empty when that header is absent.
 		/// </summary>
 		public WURFLRequest(IDictionary<string, string> headers, IUserAgentNormalizer userAgentCleaner, UserAgentPriority userAgentPriority, MatchMode matchMode)
-			: this((string)null, (string)null, headers, userAgentCleaner, userAgentPriority, matchMode)
+			: this(null, null, headers, userAgentCleaner, userAgentPriority, matchMode)
 		{
 		}
 

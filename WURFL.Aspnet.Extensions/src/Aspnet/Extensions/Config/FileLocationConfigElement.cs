@@ -11,9 +11,8 @@ namespace WURFL.Aspnet.Extensions.Config {
         [ConfigurationProperty("path", IsRequired = true, IsKey = true)]
         public string Path {
             get {
-                // Path is required, so reading a parsed element yields the attribute value; the
-                // coalesce repeats the same lookup.
-                return (string)(this["path"] ?? this["path"]);
+                // Path is required, so reading a parsed element yields the attribute value.
+                return (string)this["path"];
                 }
             }
         }

@@ -11,10 +11,8 @@ namespace WURFL.Aspnet.Extensions.Config {
         [ConfigurationProperty("groups")]
         public string Groups {
             get {
-                // The same lookup is repeated by the coalesce; groups is optional, so this may be
-                // null or empty.
-                object groups = this["groups"] ?? this["groups"];
-                return (string)groups;
+                // groups is optional, so this may be null or empty.
+                return (string)this["groups"];
                 }
             }
 
@@ -24,10 +22,8 @@ namespace WURFL.Aspnet.Extensions.Config {
         [ConfigurationProperty("caps", IsRequired = false, IsKey = false)]
         public string Capabilities {
             get {
-                // The same lookup is repeated by the coalesce; caps is optional, so this may be
-                // null or empty.
-                object caps = this["caps"] ?? this["caps"];
-                return (string)caps;
+                // caps is optional, so this may be null or empty.
+                return (string)this["caps"];
                 }
             }
         }

@@ -29,14 +29,14 @@ namespace Wurfl.Resource.Virtual.Matchers
         /// </returns>
         public string Compute(IDevice device)
         {
-            var isRobot = (bool) TypeUtils.ToBool(new IsRobotVirtualCapabilitiesMatcher(_request).Compute(device));
-            var hasFullDesktopUX = (bool) TypeUtils.ToBool(device.GetCapability("ux_full_desktop"));
-            var isSmartTv = (bool) TypeUtils.ToBool(device.GetCapability("is_smarttv"));
-            var isWireless = (bool) TypeUtils.ToBool(device.GetCapability("is_wireless_device"));
-            var isTablet = (bool) TypeUtils.ToBool(device.GetCapability("is_tablet"));
-            var isSmartphone = (bool) TypeUtils.ToBool(new IsSmartphoneVirtualCapabilitiesMatcher().Compute(device));
+            var isRobot = TypeUtils.ToBool(new IsRobotVirtualCapabilitiesMatcher(_request).Compute(device));
+            var hasFullDesktopUX = TypeUtils.ToBool(device.GetCapability("ux_full_desktop"));
+            var isSmartTv = TypeUtils.ToBool(device.GetCapability("is_smarttv"));
+            var isWireless = TypeUtils.ToBool(device.GetCapability("is_wireless_device"));
+            var isTablet = TypeUtils.ToBool(device.GetCapability("is_tablet"));
+            var isSmartphone = TypeUtils.ToBool(new IsSmartphoneVirtualCapabilitiesMatcher().Compute(device));
             var canAssignPhoneNumber =
-                (bool) TypeUtils.ToBool(device.GetCapability("can_assign_phone_number"));
+                TypeUtils.ToBool(device.GetCapability("can_assign_phone_number"));
 
             if (isRobot)
             {

@@ -13,8 +13,8 @@ namespace Wurfl.Resource.Virtual.Matchers
         public string Compute(IDevice device)
         {
             bool canAssignPhoneNumber =
-                (bool) TypeUtils.ToBool(device.GetCapability("can_assign_phone_number"));
-            bool isTablet = (bool) TypeUtils.ToBool(device.GetCapability("is_tablet"));
+                TypeUtils.ToBool(device.GetCapability("can_assign_phone_number"));
+            bool isTablet = TypeUtils.ToBool(device.GetCapability("is_tablet"));
             if (canAssignPhoneNumber && !isTablet)
             {
                 return "true";
