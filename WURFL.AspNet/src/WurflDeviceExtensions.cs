@@ -10,11 +10,11 @@ namespace WURFL.AspNet
     {
         public static ICollection<WurflCapability> GetCaps(this IDevice device)
         {
-            var many = device.GetCapabilities();
+            var capabilities = device.GetCapabilities();
 
             // Each capability becomes one name/value pair; the list is a copy, so changing it does
             // not touch the device.
-            return many.Select(c => new WurflCapability { Name = c.Key, Value = c.Value }).ToList();
+            return capabilities.Select(c => new WurflCapability { Name = c.Key, Value = c.Value }).ToList();
         }
     }
 }

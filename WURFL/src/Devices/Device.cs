@@ -107,9 +107,8 @@ namespace WURFL.Devices
         /// </summary>
         public IDictionary<string, string> GetCapabilities()
         {
-            var tmp = Hierarchy();
             var capabilities = new Dictionary<string, string>();
-            foreach (IModelDevice next in tmp)
+            foreach (IModelDevice next in Hierarchy())
             {
                 AddAll(capabilities, next.GetCapabilities());
             }
@@ -140,9 +139,9 @@ namespace WURFL.Devices
         {
 
             var deviceStack = new Stack<IModelDevice>();
-            for (var devices = _modelDevice; devices != null; devices = devices.FallBack)
+            for (var device = _modelDevice; device != null; device = device.FallBack)
             {
-                deviceStack.Push(devices);
+                deviceStack.Push(device);
             }
 
             return deviceStack;

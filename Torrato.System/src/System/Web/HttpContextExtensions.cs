@@ -5,24 +5,24 @@ namespace System.Web
 {
     public static class HttpContextExtensions
     {
-        public static WURFL.IDevice GetDevice(this HttpContext view)
+        public static WURFL.IDevice GetDevice(this HttpContext context)
         {
             var manager = WurflDeviceManager.GetManager();
 
-            return (manager.GetDeviceForRequest(view.Request));
+            return (manager.GetDeviceForRequest(context.Request));
         }
-        public static WURFL.IDevice GetDevice(this HttpContextBase view)
+        public static WURFL.IDevice GetDevice(this HttpContextBase context)
         {
             var manager = WurflDeviceManager.GetManager();
 
-            return (manager.GetDeviceForRequest(view.Request));
+            return (manager.GetDeviceForRequest(context.Request));
         }
 
-        public static WURFL.IWURFLManager GetDeviceManager(this HttpContext view)
+        public static WURFL.IWURFLManager GetDeviceManager(this HttpContext context)
         {
             return (WurflDeviceManager.GetManager());
         }
-        public static WURFL.IWURFLManager GetDeviceManager(this HttpContextBase view)
+        public static WURFL.IWURFLManager GetDeviceManager(this HttpContextBase context)
         {
             return (WurflDeviceManager.GetManager());
         }

@@ -64,7 +64,7 @@ namespace WURFL.Matchers.Browsers
 
         protected override string LookForMatchingUserAgent(string userAgent)
         {
-            Match firefoxOSMatch = (ConclusiveRegex).Match(userAgent);
+            Match firefoxOSMatch = ConclusiveRegex.Match(userAgent);
             if (firefoxOSMatch.Success)
             {
                 return StringMatchers.LongestCommonPrefix(UserAgents, userAgent, firefoxOSMatch.Groups[1].Index + 1);
@@ -78,8 +78,8 @@ namespace WURFL.Matchers.Browsers
             String userAgent = request.NormalizedUserAgent;
             // The version becomes the id suffix. For example, "1.0" gives firefox_os_ver1, "2.0"
             // gives firefox_os_ver2_0 and "2.2" gives firefox_os_ver2_2.
-            string xosVersion = GetFirefoxOsVersion(userAgent).Replace('.', '_').Replace("1_0", "1");
-            string deviceId = string.Format("firefox_os_ver{0}", xosVersion);
+            string firefoxOsVersion = GetFirefoxOsVersion(userAgent).Replace('.', '_').Replace("1_0", "1");
+            string deviceId = string.Format("firefox_os_ver{0}", firefoxOsVersion);
             if (userAgent.Contains("Tablet"))
             {
                 string tabletId = string.Format("{0}_tablet", deviceId);

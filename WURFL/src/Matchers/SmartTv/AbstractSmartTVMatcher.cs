@@ -10,9 +10,9 @@ namespace WURFL.Matchers.SmartTv
     {
         protected override string LookForMatchingUserAgent(string userAgent)
         {
-            // Despite the name, this is the full length, so the whole UA must match as a prefix.
-            var firstSlash = userAgent.Length;
-            return StringMatchers.LongestCommonPrefix(UserAgents, userAgent, firstSlash);
+            // The tolerance is the full length, so the whole UA must match as a prefix.
+            var fullLength = userAgent.Length;
+            return StringMatchers.LongestCommonPrefix(UserAgents, userAgent, fullLength);
         }
 
         public override string Name

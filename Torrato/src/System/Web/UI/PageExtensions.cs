@@ -6,9 +6,9 @@ namespace System.Web.UI
         /// Lets page code ask the mobile check directly, delegating to the current request's
         /// extension method.
         /// </summary>
-        public static bool IsMobileDeviceRequest(this Page view)
+        public static bool IsMobileDeviceRequest(this Page page)
         {
-            return view.Request.IsMobileDeviceRequest();
+            return page.Request.IsMobileDeviceRequest();
         }
     }
 }

@@ -124,14 +124,14 @@ namespace Wurfl.Resource.Virtual.Matchers
                 // once; an unlisted one falls through to the agent pattern checks.
                 if (_request.Headers.ContainsKey(XRequestedWithHeader))
                 {
-                    var xWRequestedHeader = _request.Headers[XRequestedWithHeader];
-                    if (!string.IsNullOrEmpty(xWRequestedHeader))
+                    var requestedWith = _request.Headers[XRequestedWithHeader];
+                    if (!string.IsNullOrEmpty(requestedWith))
                     {
-                        if (WhiteList.Contains(xWRequestedHeader))
+                        if (WhiteList.Contains(requestedWith))
                         {
                             return "true";
                         }
-                        if (BlackList.Contains(xWRequestedHeader))
+                        if (BlackList.Contains(requestedWith))
                         {
                             return "false";
                         }
@@ -146,10 +146,10 @@ namespace Wurfl.Resource.Virtual.Matchers
                     {
                         if (!Android44Above.Match(_request.DeviceUserAgent).Success)
                         {
-                            var matcher = ChromePattern.Match(deviceUserAgent);
+                            var chromeMatch = ChromePattern.Match(deviceUserAgent);
                             // An unparsable major version becomes 0, so it counts as below 30.
-                            if (matcher.Success &&
-                                TypeUtils.ToInt(matcher.Groups[1].Value, 0) < 30)
+                            if (chromeMatch.Success &&
+                                TypeUtils.ToInt(chromeMatch.Groups[1].Value, 0) < 30)
                             {
                                 return "false";
                             }

@@ -6,18 +6,17 @@ namespace Wurfl.Resource.Virtual.Matchers
 {
 	class IsTouchscreenVirtualCapabilitiesMatcher : IVirtualMatcher
 	{
-		private readonly string _originalUserAgent;
+		private readonly string _cleanedUserAgent;
 
-		internal IsTouchscreenVirtualCapabilitiesMatcher(string originalUserAgent)
+		internal IsTouchscreenVirtualCapabilitiesMatcher(string cleanedUserAgent)
 		{
-			_originalUserAgent = originalUserAgent;
+			_cleanedUserAgent = cleanedUserAgent;
 		}
 
 		public string Compute(IDevice device)
 		{
-			// GetValue passes the cleaned user agent here. The device's own user agent is used
-			// only when that is null.
-			var ua = _originalUserAgent ?? device.UserAgent;
+			// The device's own user agent is used only when the cleaned one is null.
+			var ua = _cleanedUserAgent ?? device.UserAgent;
 			var pointingMethod = device.GetCapability("pointing_method");
 
 			// A user agent naming both Trident and Touch counts as touch even when the device's
