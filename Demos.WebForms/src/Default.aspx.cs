@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Web;
+using Demos.WebForms.Classes;
 using WURFL;
 namespace Demos.WebForms
 {
@@ -8,7 +9,7 @@ namespace Demos.WebForms
     {
         public void Simulate_Click (object sender, EventArgs e)
         {
-            Session.Add ("_MobileSimulator_IsMobileRequest", true);
+            Session.Add (MobileSimulator.Key, true);
         }
 
         protected void Page_PreRender (object sender, EventArgs e)

@@ -74,7 +74,7 @@ namespace WURFL.Matchers.Browsers
             {
                 string userAgent = request.NormalizedUserAgent;
                 int tbIdx = userAgent.IndexOf(Thunderbird);
-                if (tbIdx != -1)
+                if (tbIdx != StringUtils.IndexNotFound)
                 {
                     // The search here starts at "Thunderbird", and tolerance stops before the
                     // first dot. For example, "Thunderbird/3.1" must share "Thunderbird/3".

@@ -94,7 +94,7 @@ namespace WURFL.Aspnet.Extensions.Config {
         /// <value>
         /// FileLocationConfigElement configuration element object.
         /// </value>
-        [ConfigurationProperty("mainFile")]
+        [ConfigurationProperty(MainFileElementName)]
         public FileLocationConfigElement MainFileConfigurationElement {
             get {
                 return (FileLocationConfigElement)this[MainFileElementName];
@@ -104,7 +104,7 @@ namespace WURFL.Aspnet.Extensions.Config {
         /// <value>
         /// FilterConfigElement configuration element object.
         /// </value>
-        [ConfigurationProperty("filter")]
+        [ConfigurationProperty(FilterElementName)]
         public FilterConfigElement FilterConfigurationElement {
             get {
                 return (FilterConfigElement)this[FilterElementName];
@@ -114,7 +114,7 @@ namespace WURFL.Aspnet.Extensions.Config {
         /// <value>
         /// Collection of patches files to load after the main WURFL file.
         /// </value>
-        [ConfigurationProperty("patches")]
+        [ConfigurationProperty(PatchesElementName)]
         [ConfigurationCollection(typeof(PatchesConfigElementCollection), AddItemName = "patch")]
         public PatchesConfigElementCollection PatchesLocation {
             get {
@@ -127,15 +127,15 @@ namespace WURFL.Aspnet.Extensions.Config {
         /// </value>
         public string MainFile {
             get {
-                string MainFile = MainFileConfigurationElement.Path;
+                string mainFile = MainFileConfigurationElement.Path;
                 // Only paths starting with "~/" are treated as app-relative; absolute or other
                 // relative paths pass through unchanged.
-                if (MainFile.StartsWith("~/")) {
+                if (mainFile.StartsWith("~/")) {
                     // MapPath needs a live HttpContext, so reading this property outside a request
                     // (for example from a background thread) fails with a null context.
-                    MainFile = HttpContext.Current.Server.MapPath(MainFile);
+                    mainFile = HttpContext.Current.Server.MapPath(mainFile);
                     }
-                return MainFile;
+                return mainFile;
                 }
             }
 
